@@ -13,8 +13,8 @@ public class Enemy : MonoBehaviour{
 				Handheld.Vibrate (); 
 
 			// Integer division picks the effect per band of 20 stages, e.g. stage 45 gives index
-			// 2; EffEnemyHit needs an entry for every band reached.
-			int nEff = GameManager.gManager.nStage / 20;    
+			// 2; stage 60, alone in the fourth band, takes the last effect.
+			int nEff = Mathf.Min (GameManager.gManager.nStage / 20, GameManager.gManager.EffEnemyHit.Length - 1);
 			GameManager.gManager.EffEnemyHit[nEff].transform.position = col.transform.position; 
 			GameManager.gManager.EffEnemyHit[nEff].SetActive (true);
 

@@ -970,9 +970,8 @@ public class GameManager : MonoBehaviour
     {
         nHaveGun[nBuyGunGrade, nBuyGunNumber] = 1;
         PlayerPrefs.SetInt("HaveGun_" + nBuyGunGrade.ToString() + "_" + nBuyGunNumber.ToString(), nHaveGun[nBuyGunGrade, nBuyGunNumber]);
-        // The new cube total is not saved here; it is written to "HaveCube" the next time a reward
-        // saves it.
         nCube -= 200 * (nBuyGunGrade + 1);
+        PlayerPrefs.SetInt("HaveCube", nCube);
         SettingGameUI();
         btnBuy.gameObject.SetActive(false);
         nLastSelectGunGrade = nBuyGunGrade;
@@ -1145,10 +1144,9 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSeconds(1f);
 
         int TotalReward = 0;
-        // Range(0, 11) gives 11 values, 0-10, so the odds are 2/11, 3/11 and 6/11, not the
-        // 20/30/50 percent in the comments. Worked through: values 0-1 give 30-40 cubes, 2-4 give
-        // 20-30, and 5-10 give 10-20 (the upper int bound is excluded).
-        int nTemp = Random.Range(0, 11);
+        // Range(0, 10) gives 10 values, 0-9: values 0-1 give 30-40 cubes, 2-4 give 20-30, and 5-9
+        // give 10-20 (the upper int bound is excluded).
+        int nTemp = Random.Range(0, 10);
         int nCubeNum = 0;
 
         if (nTemp < 2) // 20%
@@ -1265,6 +1263,10 @@ public class GameManager : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
         transformAS.PlayOneShot(Sound[BOSS_DEFEAT]);
         SetPopUp(REWARD);
+        // The run moves on only now, so the reward above is for the boss's own chapter.
+        nStage++;
+        nBulletCount = 1;
+        SetStage();
     }
 
     public void All_StageClear()
@@ -1274,7 +1276,8 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// After the clear, returns to the title by way of EventBtn(TITLE), which resets the stage and
-    /// hides all stages, then shows the clear object.
+    /// hides all stages, then shows the clear object. The clear shot's camera follow and hidden
+    /// stage label end here, so the next run plays as a fresh one.
     /// </summary>
     IEnumerator AllReset_GameClear()
     {
@@ -1285,6 +1288,9 @@ public class GameManager : MonoBehaviour
         EventBtn(TITLE);
         objGameClear.SetActive(true);
         EffClear.SetActive(false);
+        isClearShoot = false;
+        txStage.gameObject.SetActive(true);
+        MainCamera.transform.localPosition = cameraPos;
     }
 
     void SetPopUp(int n)
