@@ -1368,6 +1368,11 @@ public class GameManager : MonoBehaviour
 
         yield return new WaitForSeconds(2f);
 
+        // A defeat ends the last stage's shot as the clear does, so the camera follow and hidden
+        // stage label end here too.
+        isClearShoot = false;
+        txStage.gameObject.SetActive(true);
+        MainCamera.transform.localPosition = cameraPos;
         btnBack.gameObject.SetActive(true);
         SetMenu(2);
         LoseMenu[0].SetActive(false);

@@ -136,5 +136,8 @@ public class RunTests : Play
 	{
 		PlayFrom (60);
 		Assert.Contains ("LoseUI/txScore: STAGE 60", Do ("hit Enemies/Stage60/0", "wait 2"));
+		gm.isTestMode = false;
+		Assert.Contains ("GameUI/txStage: STAGE 0", Do ("wait 7", "click LoseUI/Main/btnRestart", "wait 3", Shoot));
+		Assert.Equal (new Vector3 (0, 3, 7.5f), Host.Field.transform.Find ("Camera/MainCamera").localPosition);
 	}
 }
