@@ -30,7 +30,7 @@ public static class Host
 	{
 		SceneManager.LoadScene (0);
 		Field = new GameObject ("Field");
-		for (int i = 0; i <= GameManager.MAX_HAVE_GUN; i++) {
+		for (int i = 0; i <= GameManager.LAST_STAGE; i++) {
 			Field.transform.Find ("Enemies/Stage" + i + "/0").gameObject.AddComponent<Enemy> ();
 			Field.transform.Find ("Enemies/Stage" + i + "/Cube").gameObject.AddComponent<Cube> ();
 			Field.transform.Find ("Enemies/Stage" + i + "/BigCube").gameObject.AddComponent<Cube> ();

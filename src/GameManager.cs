@@ -42,7 +42,7 @@ public class GameManager : MonoBehaviour
     public const int UNIQUE = 3;
     public const int LEGEND = 4;
 
-    public const int MAX_HAVE_GUN = 60;
+    public const int LAST_STAGE = 60;
 
     private int nTargetFrame = 60;
 
@@ -535,7 +535,7 @@ public class GameManager : MonoBehaviour
         targetPos[58] = new Vector3(0, 0, 2.5f);
         // Stage 60 is the final stage. The far target at z = 90 is what the clear shot travels
         // toward while the camera follows the bullet.
-        targetPos[MAX_HAVE_GUN] = new Vector3(0, 0, 90); // 60
+        targetPos[LAST_STAGE] = new Vector3(0, 0, 90); // 60
         bossPos = new Vector3[3];
         bossPos[0] = new Vector3(0, 0, 1);
         bossPos[1] = new Vector3(-1, 0, 1);
@@ -1574,7 +1574,7 @@ public class GameManager : MonoBehaviour
             nBulletCount--;
             // Once the stage reaches 60, the shot fired is the final clear shot. Update then makes
             // the camera follow TempBullet until the bullet is destroyed.
-            if (nStage >= MAX_HAVE_GUN) // 60
+            if (nStage >= LAST_STAGE) // 60
             {
                 isClearShoot = true;
                 txStage.gameObject.SetActive(false);

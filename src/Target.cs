@@ -16,7 +16,7 @@ public class Target : MonoBehaviour{
 
 			// Below the last stage the run moves on with one bullet; the last stage's target clears
 			// the game.
-			if (GameManager.gManager.nStage < GameManager.MAX_HAVE_GUN) {
+			if (GameManager.gManager.nStage < GameManager.LAST_STAGE) {
 				GameManager.gManager.nStage ++;
 				GameManager.gManager.nBulletCount = 1;
 				GameManager.gManager.SetStage ();
