@@ -7,7 +7,7 @@ public class BonusTarget : MonoBehaviour{
 		if (col.transform.CompareTag ("Bullet")) {
 			// Reacts only to colliders tagged "Bullet"; any other trigger contact leaves the bonus
 			// target in place.
-			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [3]);
+			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [GameManager.CUBE]);
 
 			gameObject.transform.gameObject.SetActive (false);
 

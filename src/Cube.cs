@@ -5,7 +5,7 @@ public class Cube : MonoBehaviour{
 	void OnTriggerEnter (Collider col) 
 	{
 		if (col.transform.CompareTag ("Bullet")) {
-			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [3]);
+			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [GameManager.CUBE]);
 
 			gameObject.transform.gameObject.SetActive (false);
 

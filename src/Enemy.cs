@@ -5,7 +5,7 @@ public class Enemy : MonoBehaviour{
 	void OnCollisionEnter (Collision col)
 	{
 		if (col.transform.CompareTag ("Bullet")) {
-			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [1]);
+			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [GameManager.HIT]);
 
 			gameObject.transform.gameObject.SetActive (false);
 

@@ -697,7 +697,7 @@ public class GameManager : MonoBehaviour
         nVibeOn = 1;
 
         QualitySettings.vSyncCount = 0;
-        Application.targetFrameRate = 60; // 60
+        Application.targetFrameRate = nTargetFrame;
 
     }
 
@@ -1302,7 +1302,7 @@ public class GameManager : MonoBehaviour
             popUpBtn[ii].SetActive(false);
         }
         popUpBtn[n].SetActive(true);
-        if (n == 0)
+        if (n == REWARD)
         {
             int cube = 0;
             int nValue = 0;
@@ -1374,7 +1374,7 @@ public class GameManager : MonoBehaviour
         txStage.gameObject.SetActive(true);
         MainCamera.transform.localPosition = cameraPos;
         btnBack.gameObject.SetActive(true);
-        SetMenu(2);
+        SetMenu(LOSE);
         LoseMenu[0].SetActive(false);
         LoseMenu[1].SetActive(false);
         btnAD_continue2.gameObject.SetActive(false);

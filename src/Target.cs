@@ -5,7 +5,7 @@ public class Target : MonoBehaviour{
 	void OnTriggerEnter (Collider col) 
 	{
 		if (col.transform.CompareTag ("Bullet")) {
-			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [1]);
+			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [GameManager.HIT]);
 
 			GameManager.gManager.EffHit.transform.position = gameObject.transform.position;
 			GameManager.gManager.EffHit.SetActive (true);
