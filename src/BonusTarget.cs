@@ -9,7 +9,7 @@ public class BonusTarget : MonoBehaviour{
 			// target in place.
 			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [GameManager.CUBE]);
 
-			gameObject.transform.gameObject.SetActive (false);
+			gameObject.SetActive (false);
 
 			GameManager.gManager.EffBonusHit.transform.localPosition = gameObject.transform.position;
 			GameManager.gManager.EffBonusHit.SetActive (true);

@@ -5,7 +5,7 @@ public class Boss : MonoBehaviour{
 	void OnCollisionEnter (Collision col)
 	{
 		if (col.transform.CompareTag ("Bullet")) {
-			gameObject.transform.gameObject.SetActive (false);
+			gameObject.SetActive (false);
 
 			// The boss's name is its number, 0-9, the same index as its hit effect.
 			int nBoss = int.Parse (gameObject.transform.name);

@@ -7,7 +7,7 @@ public class Cube : MonoBehaviour{
 		if (col.transform.CompareTag ("Bullet")) {
 			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [GameManager.CUBE]);
 
-			gameObject.transform.gameObject.SetActive (false);
+			gameObject.SetActive (false);
 
 			// A name shorter than three characters throws here, so every cube needs a name at
 			// least that long.

@@ -7,7 +7,7 @@ public class Enemy : MonoBehaviour{
 		if (col.transform.CompareTag ("Bullet")) {
 			GameManager.gManager.transformAS.PlayOneShot (GameManager.gManager.Sound [GameManager.HIT]);
 
-			gameObject.transform.gameObject.SetActive (false);
+			gameObject.SetActive (false);
 
 			if (GameManager.gManager.nVibeOn > 0) // Vibration On
 				Handheld.Vibrate (); 

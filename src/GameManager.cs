@@ -389,7 +389,7 @@ public class GameManager : MonoBehaviour
         txPopUpGun = imgPopUpGun.transform.Find("txGun").GetComponent<Text>();
         txPopUpMessage = RewardPopUp.transform.Find("txMessage").GetComponent<Text>();
 
-        Field = GameObject.Find("Field").gameObject;
+        Field = GameObject.Find("Field");
         Effect = Field.transform.Find("Effect").gameObject;
         EffHit = Effect.transform.Find("EffHit").gameObject;
         EffEnemyHit = new GameObject[3];
@@ -558,7 +558,7 @@ public class GameManager : MonoBehaviour
         //Shop
         ShopLayout = Menu[SHOP].transform.Find("Layout").gameObject;
         ShopContent = Menu[SHOP].transform.Find("Scroll View/Viewport/Content").gameObject;
-        prefScroll = Resources.Load<GameObject>("UI/PrefScroll") as GameObject;
+        prefScroll = Resources.Load<GameObject>("UI/PrefScroll");
 
         btnBuy = ShopLayout.transform.Find("btnBuy").GetComponent<Button>();
         btnBuy.onClick.AddListener(() => { BuyGun(); });
@@ -1143,7 +1143,6 @@ public class GameManager : MonoBehaviour
         RewardCamera.SetActive(true);
         yield return new WaitForSeconds(1f);
 
-        int TotalReward = 0;
         // Range(0, 10) gives 10 values, 0-9: values 0-1 give 30-40 cubes, 2-4 give 20-30, and 5-9
         // give 10-20 (the upper int bound is excluded).
         int nTemp = Random.Range(0, 10);
@@ -1162,14 +1161,12 @@ public class GameManager : MonoBehaviour
             nCubeNum = Random.Range(10, 21);
         }
 
-        TotalReward = nCubeNum;
-
         // Cubes are saved at once, so an app closed partway through the 2-second reveal keeps the
         // reward.
-        nCube += TotalReward;
+        nCube += nCubeNum;
 
         PlayerPrefs.SetInt("HaveCube", nCube);
-        txReward.text = TotalReward.ToString();
+        txReward.text = nCubeNum.ToString();
         objReward.SetActive(true);
         SettingGameUI();
         yield return new WaitForSeconds(0.2f);
@@ -1304,14 +1301,11 @@ public class GameManager : MonoBehaviour
         popUpBtn[n].SetActive(true);
         if (n == REWARD)
         {
-            int cube = 0;
-            int nValue = 0;
             // The boss reward grows with the chapter: 5-9 cubes multiplied by (chapter + 1). For
             // example, the stage 29 boss is in chapter 1 and pays 10-18.
             int nChapter = nStage / 20;
-            nValue = Random.Range(5, 10) * (nChapter + 1);
-            cube = nValue;
-            nCube += cube;
+            int nValue = Random.Range(5, 10) * (nChapter + 1);
+            nCube += nValue;
             PlayerPrefs.SetInt("HaveCube", nCube);
             txPopUpMessage.text = "BOSS DEFEAT!";
             txPopUpGun.text = "+" + nValue.ToString();
@@ -1629,9 +1623,7 @@ public class GameManager : MonoBehaviour
                 second = Mathf.FloorToInt(fLast - minute * 60);
 
                 // {0:00}:{1:00} pads both parts to two digits, so 65 seconds left shows as 01:05.
-                string tempTime = string.Format("{0:00}:{1:00}", minute, second);
-
-                txTimer.text = tempTime;
+                txTimer.text = string.Format("{0:00}:{1:00}", minute, second);
             }
         }
     }

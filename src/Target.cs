@@ -10,7 +10,7 @@ public class Target : MonoBehaviour{
 			GameManager.gManager.EffHit.transform.position = gameObject.transform.position;
 			GameManager.gManager.EffHit.SetActive (true);
 
-			gameObject.transform.gameObject.SetActive (false);
+			gameObject.SetActive (false);
 
 			Destroy (col.gameObject);
 

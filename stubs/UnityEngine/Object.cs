@@ -75,7 +75,6 @@ namespace UnityEngine
 			scene.Add (this);
 		}
 
-		public GameObject gameObject => this;
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 		public void SetActive (bool value) => active = value;
