@@ -221,7 +221,7 @@ public class GameManager : MonoBehaviour
     Button btnAdRemoveBtn;
     int adRemove;
 
-    int InitialAdCount;
+    int InterstitialAdCount;
 
     public AudioSource transformAS;
     public AudioClip[] Sound;
@@ -1400,13 +1400,13 @@ public class GameManager : MonoBehaviour
         // count starts again.
         if (adRemove < 1)
         {
-            InitialAdCount++;
+            InterstitialAdCount++;
         }
 
-        if (InitialAdCount >= 5)
+        if (InterstitialAdCount >= 5)
         {
             AdmobManager.admob.ShowInterstitialAd();
-            InitialAdCount = 0;
+            InterstitialAdCount = 0;
         }
 
         // The enemy that caused the defeat is reactivated so the same stage can be replayed on
