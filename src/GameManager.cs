@@ -1070,7 +1070,7 @@ public class GameManager : MonoBehaviour
                 // (nStage != 0) treats the next run as a fresh start.
                 nStage = 0;
                 // The counter is raised both when going back to the title and when starting a
-                // game. Stages that finish with the bullet spent (1431) need at least one bullet
+                // game. Stages that finish with the bullet spent need at least one bullet
                 // again.
                 nBulletCount++;
                 DisableStageAll();
