@@ -1499,17 +1499,17 @@ public class GameManager : MonoBehaviour
         {
             // Random.Range with int bounds excludes the upper bound, so this picks one of the 10
             // bosses, 0-9, matching the sizes of Boss and EffBossGrade.
-            int nTemp = Random.Range(0, 10);
+            int nBoss = Random.Range(0, 10);
             yield return StartCoroutine(BossDirection());
             Target.SetActive(false);
             // bossPos has 3 entries, so this index holds only for chapters 0-2. A boss stage in
             // chapter 3 would need stage 69, which the 61-entry Stage array does not have.
-            Boss[nTemp].transform.localPosition = bossPos[Chapter];
+            Boss[nBoss].transform.localPosition = bossPos[Chapter];
             Bosses.SetActive(true);
-            Boss[nTemp].SetActive(true);
+            Boss[nBoss].SetActive(true);
             Enemy[nStage].SetActive(true);
-            EffBossGrade[nTemp].transform.localPosition = bossPos[Chapter];
-            EffBossGrade[nTemp].SetActive(true);
+            EffBossGrade[nBoss].transform.localPosition = bossPos[Chapter];
+            EffBossGrade[nBoss].SetActive(true);
         }
         else
         {
